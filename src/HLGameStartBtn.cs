@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class HLGameStartBtn : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// The Space key starts the "main" scene. Click does nothing.
+		if(Input.GetKeyDown(KeyCode.Space)){
+			Application.LoadLevel("main");
+		}
+	}
+
+	public void Click(){
+
+	}
+}
