@@ -172,12 +172,8 @@ public class HLGameEventController : HLSingleton<HLGameEventController> {
 
 	public HLGameEventData GetRandomEventDataByType(HLGameEventType type){
 		// Throws if no pooled event exists for the type.
-		Dictionary<int,HLGameEventData> eventPool = GameEventDataRandomPool[type];
-		foreach(KeyValuePair<int,HLGameEventData> pair in eventPool){
-			// Returns the first entry the dictionary enumerates, so the choice is not random.
-			return pair.Value;
-		}
-		return new HLGameEventData();
+		List<HLGameEventData> eventPool = new List<HLGameEventData>(GameEventDataRandomPool[type].Values);
+		return eventPool[HLUtil.Random(0, eventPool.Count)];
 	}
 
 	/// <summary>

@@ -9,13 +9,13 @@ public class HLGameStartBtn : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// The Space key starts the "main" scene. Click does nothing.
+		// The Space key starts the "main" scene, as Click does.
 		if(Input.GetKeyDown(KeyCode.Space)){
 			Application.LoadLevel("main");
 		}
 	}
 
 	public void Click(){
-
+		Application.LoadLevel("main");
 	}
 }

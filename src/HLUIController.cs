@@ -30,8 +30,7 @@ public class HLUIController : HLSingleton<HLUIController> {
 
 	// Open UI
 	public void OpenUI(HLUIType type, GameObject sender, object data, bool forceOpen = false) {
-		// forceOpen skips the duplicate check, but Add below still throws if the type is already
-		// registered.
+		// forceOpen skips the duplicate check; the new panel then takes the old one's place below.
 		if (!forceOpen && OpenedUI.ContainsKey(type)) {
 			Debug.LogError("UI " + type + " already opened!");
 			return;
@@ -59,7 +58,7 @@ public class HLUIController : HLSingleton<HLUIController> {
 			ui.GetComponent<HLUI>().Init(sender, data);
 			
 			// add to opened dic
-			OpenedUI.Add(type, ui);
+			OpenedUI[type] = ui;
 		}
 	}
 

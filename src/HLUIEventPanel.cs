@@ -44,9 +44,11 @@ public class HLUIEventPanel : HLUI {
 	public void Callback(HLUIEventPanelCallbackType type, object data, object data2 = null) {
 		if (type == HLUIEventPanelCallbackType.Button) {
 			int ID = (int)data;
-			// Negative IDs are the close buttons set up in Init; non-negative IDs do nothing here.
+			// Negative IDs close; a non-negative ID shows that event in this panel.
 			if (ID < 0) {
 				Close(true);
+			} else {
+				Init(sender, HLSingleton<HLGameEventController>.Instance.GetEventDataByID(ID));
 			}
 		} else if (type == HLUIEventPanelCallbackType.Guess) {
 			// 修改团队状态
@@ -66,10 +68,10 @@ public class HLUIEventPanel : HLUI {
 			int ID = (int)data2;
 			HLGameEventController.HLGameEventData gameEventData = HLSingleton<HLGameEventController>.Instance.GetEventDataByID(ID);
 			// Appends the stat changes, e.g. " 兵力 -5", to the next event's text before
-			// re-initialising this same panel with it.
+			// re-initialising this same panel with it, for the same sender.
 			gameEventData.Description += " " + desc;
 			
-			Init(this, gameEventData);
+			Init(sender, gameEventData);
 		}
 	}
 	

@@ -61,9 +61,13 @@ static class Game
     }
 
     // The descriptions of the events of a type in the shipped events.xml.
-    public static List<string> Events(string type)
+    public static List<string> Events(string type) { return Events(e => (string)e.Element("Type") == type); }
+
+    public static string Event(int id) { return Events(e => (int)e.Element("ID") == id).Single(); }
+
+    static List<string> Events(System.Func<XElement, bool> which)
     {
         XDocument doc = XDocument.Load(Path.Combine(System.AppContext.BaseDirectory, "Resources", "events.xml"));
-        return doc.Root.Elements().Where(e => (string)e.Element("Type") == type).Select(e => (string)e.Element("Description")).ToList();
+        return doc.Root.Elements().Where(which).Select(e => (string)e.Element("Description")).ToList();
     }
 }

@@ -29,4 +29,12 @@ public class StartSceneTests
         Assert.Equal("main", Engine.SceneName);
         Assert.True(HLSingleton<HLStaticData>.Instance == data);
     }
+
+    [Fact]
+    public void TheStartButtonStartsTheGame()
+    {
+        Player player = new Player(TextWriter.Null, "start");
+        player.Run("call StartButton Click");
+        Assert.Equal("main", Engine.SceneName);
+    }
 }
