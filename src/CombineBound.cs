@@ -9,9 +9,8 @@ public class CombineBound : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// A default Bounds is centred at the origin, so the combined box always includes the world
-		// origin.
-		Bounds bounds = new Bounds();
+		// Starts from this object's own position, so the box holds only it and the renderers.
+		Bounds bounds = new Bounds(transform.position, Vector3.zero);
 		Renderer[] rs = GetComponentsInChildren<Renderer>();
 		foreach (Renderer r in rs) 
 			bounds.Encapsulate(r.bounds); 

@@ -21,12 +21,12 @@ public class CombineMesh : HLSingleton<CombineMesh> {
 		}
 		
 		Mesh mesh = new Mesh();
-		// CombineMeshes merges submeshes by default, so the collected materials are not applied to
-		// the result.
-		mesh.CombineMeshes(combine);
+		// One sub-mesh per part, each with the part's materials.
+		mesh.CombineMeshes(combine, false);
 		
 		//MeshFilters
 		GetComponent<MeshFilter>().mesh = mesh;
+		GetComponent<Renderer>().materials = NewMaterials.ToArray();
 		//Mesh collider
 		GetComponent<MeshCollider>().sharedMesh = mesh;
 		

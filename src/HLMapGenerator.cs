@@ -293,8 +293,41 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         CurIteration++;
     }
 
+    /// <summary>
+    /// Judges the next inner cell in place with the current pass's counts and redraws; after the
+    /// last inner cell a new pass starts, and after the last pass step judging stops.
+    /// </summary>
     public void StepJudge()
     {
+        LastStepJudgeTime = Time.time;
+
+        curJudgeX++;
+        if (curJudgeX > MapWidth - 2)
+        {
+            curJudgeX = 1;
+            curJudgeY++;
+        }
+        if (curJudgeY > MapHeight - 2)
+        {
+            curJudgeY = 1;
+            CurIteration++;
+        }
+        if (CurIteration >= IterationA + IterationB)
+        {
+            IsStepJudge = false;
+            return;
+        }
+
+        if (CurIteration < IterationA)
+        {
+            mapElementArray[curJudgeX, curJudgeY].Type = JudgeBlock(curJudgeX, curJudgeY, ExpandRange, ExpandCountA, BornRange, BornCountA);
+        }
+        else
+        {
+            mapElementArray[curJudgeX, curJudgeY].Type = JudgeBlock(curJudgeX, curJudgeY, ExpandRange, ExpandCountB, BornRange, BornCountB);
+        }
+
+        HLSingleton<HLMapController>.Instance.ShowMap(mapElementArray, MapWidth, MapHeight);
     }
 
     /// <summary>
@@ -671,11 +704,10 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
 
         List<HLMapElement> elementList = new List<HLMapElement>();
 
-        // The upper bounds are exclusive, so the last row and column of each area are never
-        // picked.
-        for (int i = area.MinX; i < area.MaxX; i++)
+        // MaxX and MaxY are the area's last cells, so the bounds are inclusive.
+        for (int i = area.MinX; i <= area.MaxX; i++)
         {
-            for (int j = area.MinY; j < area.MaxY; j++)
+            for (int j = area.MinY; j <= area.MaxY; j++)
             {
                 if (mapElementArray[i, j].Type == type)
                 {
@@ -691,7 +723,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
 
         }
 
-        int rndNum = HLUtil.Random(0, elementList.Count - 1);
+        int rndNum = HLUtil.Random(0, elementList.Count);
         HLMapElement result = elementList[rndNum];
 
         return new HLMapElement(elementList[rndNum]);
@@ -700,8 +732,8 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     private HLMapElement GetRandomElementInMapBorder(int borderWidth, HLMapElementType type)
     {
         List<int> areaTable = new List<int>();
-        // The loop stops before 99, so the bottom-right area is never a border candidate.
-        for (int i = 0; i < 99; i++)
+        // All hundred areas are candidates.
+        for (int i = 0; i < 100; i++)
         {
             // Keeps areas within borderWidth rings of the 10x10 area grid; a width of 2 keeps 64
             // of the 100 areas.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 using Kind = HLMapGenerator.HLMapElementType;
@@ -29,5 +30,37 @@ public class MapTests
             HLSingleton<HLMapGenerator>.Instance.GenerateMap();
             player.Run("wait 0");
         }
+    }
+
+    [Fact]
+    public void PlacesLandOnTheLastRowAndColumnOfTheirAreas()
+    {
+        Player player = Game.Start();
+        bool corner = false;
+        for (int i = 0; i < 10 && !corner; i++)
+        {
+            corner = Game.Tiles().Any(t => t.Type >= Kind.Village && t.X % 3 == 2 && t.Y % 3 == 2);
+            HLSingleton<HLMapGenerator>.Instance.GenerateMap();
+            player.Run("wait 0");
+        }
+        Assert.True(corner);
+    }
+
+    [Fact]
+    public void StepJudgeJudgesACellAtATimeAndStopsAfterTheLastPass()
+    {
+        Player player = new Player(TextWriter.Null, "test");
+        HLMapGenerator gen = HLSingleton<HLMapGenerator>.Instance;
+        gen.MapWidth = gen.MapHeight = 5;
+        gen.FillProbability = 0;
+        gen.IterationA = gen.IterationB = 1;
+        gen.StepJudgeInteval = 0;
+        player.Run("call MapGenerator DebugGenerateMap");
+        Assert.Equal((Kind.Wall, Kind.Ground), (Game.Tile(1, 1).Type, Game.Tile(2, 2).Type));
+        player.Run("wait 1");
+        Assert.Equal(2, gen.CurIteration);
+        UnityEngine.Transform map = Game.Tile(1, 1).transform.parent;
+        player.Run("wait 0.1");
+        Assert.True(map == Game.Tile(1, 1).transform.parent);
     }
 }

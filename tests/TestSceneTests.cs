@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -18,5 +20,38 @@ public class TestSceneTests
         player.Run("call TestController Generate");
         Assert.Equal(3, hero.transform.position.y);
         Assert.Equal(900, Game.Tiles().Count);
+    }
+
+    [Fact]
+    public void CombineMakesOneMeshWithASubMeshAndAMaterialPerPart()
+    {
+        Player player = new Player(TextWriter.Null, "test");
+        player.Run("call CombineMesh Combine Pieces");
+        GameObject combined = Game.Named("CombineMesh");
+        Mesh mesh = combined.GetComponent<MeshFilter>().mesh;
+        Assert.True(mesh == combined.GetComponent<MeshCollider>().sharedMesh);
+        Assert.Equal(2, mesh.subMeshCount);
+        Assert.Equal(new[] { "PieceAMaterial", "PieceBMaterial" }, combined.GetComponent<Renderer>().materials.Select(m => m.name));
+        Assert.Equal(8, mesh.vertices.Length);
+        Assert.Contains(new Vector3(2.5f, 0, 0.5f), mesh.vertices);
+        Assert.Null(Game.Named("Pieces"));
+    }
+
+    [Fact]
+    public void CombineBoundPrintsTheBoxOfItsRenderers()
+    {
+        Player player = new Player(TextWriter.Null, "test");
+        StringWriter printed = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(printed);
+        try
+        {
+            player.Run("wait 0");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("Center: (10.00, 0.00, 10.50), Extents: (1.50, 0.50, 1.00)", printed.ToString());
     }
 }

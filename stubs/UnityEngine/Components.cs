@@ -51,7 +51,11 @@ namespace UnityEngine
             set { mats = new Material[] { value }; }
         }
 
-        public Material[] materials { get { return (Material[])mats.Clone(); } }
+        public Material[] materials
+        {
+            get { return (Material[])mats.Clone(); }
+            set { mats = (Material[])value.Clone(); }
+        }
 
         // A unit cube at the object's position, scaled by its scale.
         public Bounds bounds { get { return Engine.Box(transform); } }
@@ -96,14 +100,15 @@ namespace UnityEngine
         public Vector3[] vertices = new Vector3[0];
         public int subMeshCount = 1;
 
-        public void CombineMeshes(CombineInstance[] combine)
+        // Merged into one sub-mesh, or one sub-mesh per part.
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true)
         {
             List<Vector3> all = new List<Vector3>();
             foreach (CombineInstance part in combine)
                 foreach (Vector3 v in part.mesh.vertices)
                     all.Add(part.transform.MultiplyPoint(v));
             vertices = all.ToArray();
-            subMeshCount = 1;
+            subMeshCount = mergeSubMeshes ? 1 : combine.Length;
         }
     }
 
