@@ -157,14 +157,14 @@ public class Player
     }
 
     // The newest active object of that name, as the one drawn on top.
-    static GameObject Named(string name)
+    public static GameObject Named(string name)
     {
         for (int i = Engine.Objects.Count - 1; i >= 0; i--)
             if (Engine.Objects[i].name == name && Engine.Objects[i].activeInHierarchy) return Engine.Objects[i];
         return null;
     }
 
-    static List<HLBlock> Tiles()
+    public static List<HLBlock> Tiles()
     {
         List<HLBlock> tiles = new List<HLBlock>();
         foreach (GameObject o in Engine.Objects)

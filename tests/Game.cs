@@ -32,10 +32,7 @@ static class Game
 
     public static HLParty Party { get { return HLSingleton<HLGameController>.Instance.Party.GetComponent<HLParty>(); } }
 
-    public static List<HLBlock> Tiles()
-    {
-        return Engine.Objects.Select(o => o.GetComponent<HLBlock>()).Where(b => b != null).ToList();
-    }
+    public static List<HLBlock> Tiles() { return Player.Tiles(); }
 
     public static HLBlock Tile(int x, int y) { return Tiles().Single(b => b.X == x && b.Y == y); }
 
@@ -50,7 +47,7 @@ static class Game
         tile.Reveal();
     }
 
-    public static GameObject Named(string name) { return Engine.Objects.LastOrDefault(o => o.name == name && o.activeInHierarchy); }
+    public static GameObject Named(string name) { return Player.Named(name); }
 
     public static string Text(string name) { return Named(name)?.GetComponent<Text>().text; }
 

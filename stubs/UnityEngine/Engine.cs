@@ -30,11 +30,7 @@ namespace UnityEngine
         // Turns an object that a scene builder made into a prefab: outside the scene, never sent a message.
         public static GameObject Prefab(GameObject root)
         {
-            foreach (GameObject o in Tree(root))
-            {
-                o.asset = true;
-                live.Remove(o);
-            }
+            foreach (GameObject o in Tree(root)) live.Remove(o);
             return root;
         }
 

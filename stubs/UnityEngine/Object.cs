@@ -43,7 +43,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelf = true;
         internal bool kept;
-        internal bool asset;
 
         public string tag = "Untagged";
 
