@@ -53,9 +53,8 @@ public class HLCameraController : HLSingleton<HLCameraController> {
 				return;
 			}
 			
-			// If no hit is tagged "Terrain", v stays at the origin and the offset is measured from
-			// there.
-			Vector3 v = Vector3.zero;
+			// If no hit is tagged "Terrain", the offset is measured from the first hit's point.
+			Vector3 v = hits[0].point;
 			
 			foreach(RaycastHit hit in hits){
 				

@@ -175,11 +175,13 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         // Up to 10 attempts may fail the fill-percent check; after that the last map is used
         // anyway.
         int retryCount = 10;
+        // Up to 100 attempts may put start and finish too close, as a narrow map always does.
+        int distanceRetryCount = 100;
         int maxLength = MapWidth;
         if (MapHeight > maxLength) maxLength = MapHeight;
 
-        // The loop only exits once start and finish are farther apart than the longer map side. An
-        // invalid map after the retries run out is still kept.
+        // The loop exits once start and finish are farther apart than the longer map side, or once
+        // the retries run out: then the last map is kept, invalid or with its ends too close.
         while (true)
         {
             InitMap();
@@ -200,7 +202,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             SpawnStartAndFinishPoint();
             // maxLength is the longer side, so with a 100x60 map the points must be more than 100
             // cells apart.
-            if (!isElementTooClose(ElementStart, ElementFinish, maxLength)) break;
+            if (!isElementTooClose(ElementStart, ElementFinish, maxLength) || --distanceRetryCount <= 0) break;
         }
 
         SpawnPlaces();

@@ -38,6 +38,10 @@ public class HLUIEventPanel : HLUI {
 				int ID = gameEventData.ChoiceList[i];
 				ChoiceButtons[i].GetComponent<HLUIChoiceButton>().Init(ID, this.gameObject);
 			}
+			// Buttons left over from an event with more choices are hidden.
+			for (int i = gameEventData.ChoiceList.Count; i < ChoiceButtons.Count; i++) {
+				ChoiceButtons[i].SetActive(false);
+			}
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -58,6 +59,16 @@ public class EventTests
         player.Run("wait 0.3");
         Assert.Null(Game.Named("UIEventPanel(Clone)"));
         Assert.False(HLSingleton<HLUIController>.Instance.AnyUIOpened());
+    }
+
+    [Fact]
+    public void AnEventWithFewerChoicesThanButtonsHidesTheButtonsLeftOver()
+    {
+        Game.Start();
+        HLUIEventPanel panel = Game.Named("UIEventPanel(Clone)").GetComponent<HLUIEventPanel>();
+        panel.Init(HLSingleton<HLGameController>.Instance.gameObject, new HLGameEventController.HLGameEventData { Description = "x", ChoiceList = new List<int> { 3 } });
+        Assert.Equal("打听消息", Game.Text("Choice0"));
+        Assert.Null(Game.Named("Choice1"));
     }
 
     [Fact]

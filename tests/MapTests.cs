@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 using Kind = HLMapGenerator.HLMapElementType;
 
@@ -30,6 +31,20 @@ public class MapTests
             HLSingleton<HLMapGenerator>.Instance.GenerateMap();
             player.Run("wait 0");
         }
+    }
+
+    [Fact]
+    public void ALongNarrowMapIsGeneratedThoughItsEndsCannotBeFartherApartThanItsLongerSide()
+    {
+        Player player = Game.Start();
+        HLMapGenerator gen = HLSingleton<HLMapGenerator>.Instance;
+        gen.MapWidth = 100;
+        gen.MapHeight = 20;
+        Assert.True(Task.Run(gen.GenerateMap).Wait(TimeSpan.FromSeconds(60)));
+        player.Run("wait 0");
+        Assert.Equal(2000, Game.Tiles().Count);
+        Assert.Single(Game.Tiles(), t => t.Type == Kind.StartPoint);
+        Assert.Single(Game.Tiles(), t => t.Type == Kind.FinishPoint);
     }
 
     [Fact]
